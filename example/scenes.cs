@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public static class scenes {
 	public static void Register() {
 		var builders = new Dictionary<string, Action> { { "Menu", Menu }, { "Game", Game }, { "OpenPack", OpenPack }, { "DeckBuilder", () => { } } };
-		foreach (var scene in builders) Engine.sceneBuilders[scene.Key] = () => { scene.Value(); player.Look(false); };
+		foreach (var scene in builders) Engine.sceneBuilders[scene.Key] = () => { Console.WriteLine("[" + scene.Key + "]"); scene.Value(); player.Look(false); };
 	}
 
 	static GameObject Make(string name, Transform parent, bool active = true) {

@@ -269,7 +269,7 @@ public class game : MonoBehaviour {
 		//Default diff 1 = Solid
 		if (campaign || tutorial)//Campaign sets difficulty Via campaign mission info.
 			setDiff = ApplicationModel.setDiff;
-		else
+		else if (!ApplicationModel.setDiff)
 			ApplicationModel.gameDiff = 1;
 
 		if (setDiff){
