@@ -740,6 +740,7 @@ public class cardBehaviour : MonoBehaviour
         myParent = slot.transform;
         shadowTgt = new Vector2(12, -12);
         Refresh();
+        gmc.RefreshLanes();
 
         if (player && !inHand)
         {
