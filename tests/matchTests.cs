@@ -103,4 +103,207 @@ public class matchTests : playing {
 		Assert.True(Empty("2,3"));
 		Assert.NotNull(player.Card("hand1"));
 	}
+
+	[Fact]
+	public void A_ready_card_moves_within_its_speed_and_attacks_within_its_range() {
+		Campaign();
+		cardBehaviour rail = Put(42, "4,4");
+		Run("drag 4,4 4,2");
+		Assert.Same(rail, At("4,4"));
+		Run("drag 4,4 4,3");
+		Assert.Same(rail, At("4,3"));
+		Assert.False(rail.ready);
+		cardBehaviour lasers = Put(5, "2,3");
+		Put(40, "2,2", true);
+		Run("drag 2,3 2,2");
+		Assert.Same(lasers, At("2,2"));
+		Assert.True(Empty("2,3"));
+		Assert.Equal(3, g.scoreDamage);
+		Assert.Equal(1, g.scoreKills);
+		Assert.Equal("SCORE 1300", Text("scoreText"));
+	}
+
+	[Fact]
+	public void Ion_cards_reinforce_from_hand_and_heal_from_the_board_up_to_10() {
+		SavedDeck(Enumerable.Repeat(33, 10).ToArray());
+		player.Start();
+		Run("PlayCampaign 1");
+		cardBehaviour hurt = Put(5, "2,3");
+		hurt.Attacked(5);
+		Run("drag hand0 2,3");
+		Assert.Equal(10, hurt.value);
+		Assert.Throws<System.ArgumentException>(() => player.Card("hand0"));
+		Assert.Equal(1, g.scoreHealed);
+		cardBehaviour medic = Put(36, "1,3");
+		hurt = Put(5, "1,2");
+		hurt.Attacked(4);
+		Run("drag 1,3 1,2");
+		Assert.Equal(9, hurt.value);
+		Assert.False(medic.ready);
+	}
+
+	[Fact]
+	public void A_Plasma_special_bombards_any_enemy_card_from_hand() {
+		SavedDeck(Enumerable.Repeat(22, 10).ToArray());
+		player.Start();
+		Run("PlayCampaign 1");
+		cardBehaviour target = Put(46, "2,1", true);
+		Run("drag hand0 2,1");
+		Assert.Equal(5, target.value);
+		Assert.Throws<System.ArgumentException>(() => player.Card("hand0"));
+	}
+
+	[Fact]
+	public void Overwatch_fires_at_a_card_that_moves_into_its_lane_within_range() {
+		Campaign();
+		Put(50, "2,3");
+		Put(2, "2,0", true);
+		Run("EndTurn");
+		Assert.True(Empty("2,2"));
+		Assert.Equal(1, g.scoreKills);
+		Put(50, "4,0", true);
+		cardBehaviour mover = Put(8, "4,3");
+		Run("drag 4,3 4,2");
+		Assert.Same(mover, At("4,2"));
+		Assert.Equal(2, mover.value);
+	}
+
+	// Its card is dealt from hand onto the home row, the enemy plays its hand into its trench.
+	[Fact]
+	public void EndTurn_lets_the_enemy_attack_heal_move_and_play_then_readies_the_player() {
+		Campaign();
+		Run("drag hand0 2,4");
+		cardBehaviour played = At("2,4");
+		Put(41, "2,2", true);
+		cardBehaviour mover = Put(0, "0,0", true);
+		Put(36, "4,1", true);
+		cardBehaviour hurt = Put(43, "3,1", true);
+		Run("EndTurn");
+		Assert.Equal(1, played.value);
+		Assert.Equal(10, hurt.value);
+		Assert.Same(mover, At("0,2"));
+		Assert.True(g.enemyDeckCount < 9);
+		Assert.Equal("TURN 1", Text("turnText"));
+		Assert.True(played.ready);
+		Assert.True(g.playerTurn);
+		Assert.NotNull(player.Card("hand0"));
+	}
+
+	[Fact]
+	public void Three_entries_into_the_enemy_trench_win_and_the_score_is_saved() {
+		PlayerPrefs.SetInt("XP", 29000);
+		player.Start();
+		Run("Play");
+		foreach (string x in new[] { "0", "1", "3" }) Put(5, x + ",1");
+		Run("drag 0,1 0,0", "drag 1,1 1,0");
+		Assert.False(Shown("scoreScreen"));
+		Run("drag 3,1 3,0");
+		Assert.True(Shown("scoreScreen"));
+		Assert.Contains(Text("vicSub"), g.subText);
+		Assert.Equal("020000", Text("textTotal"));
+		Assert.Equal("NEW HIGH SCORE", Text("textNHS"));
+		Assert.Equal(20000, PlayerPrefs.GetInt("High Score"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+		Assert.Equal(19000, PlayerPrefs.GetInt("XP"));
+		Assert.Equal(1, PlayerPrefs.GetInt("CardPacksOwned"));
+		Assert.True(Shown("newCardPack"));
+		Run("Exit");
+		Assert.True(Shown("menu"));
+		Assert.False(Shown("campaignPop"));
+	}
+
+	// Level 2 needs 30000 * 2 + 3000 XP.
+	[Fact]
+	public void The_XP_for_a_level_grows_with_the_level() {
+		PlayerPrefs.SetInt("Level", 2);
+		PlayerPrefs.SetInt("XP", 42500);
+		player.Start();
+		Run("Play");
+		foreach (string x in new[] { "0", "1", "3" }) Put(5, x + ",1");
+		Run("drag 0,1 0,0", "drag 1,1 1,0", "drag 3,1 3,0");
+		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+		Assert.Equal(62500, PlayerPrefs.GetInt("XP"));
+		Assert.Equal(0, PlayerPrefs.GetInt("CardPacksOwned"));
+	}
+
+	// 11 turns leave 9 speed points; with a kill of a 3 the score is 10300: two of mission 1's stars.
+	[Fact]
+	public void Destroying_the_last_enemy_card_wins_the_mission_with_the_stars_its_score_reaches() {
+		Campaign();
+		g.turnNumber = 11;
+		g.enemyCardCount = 1;
+		Put(5, "2,3");
+		Put(40, "2,2", true);
+		player.Drag(player.Card("2,3"), Find("2,2"));
+		while (g.uiTotal < 5000) player.Frames(player.frameTime);
+		player.Frames(player.frameTime);
+		Assert.Same(g.starSprite, g.stars[0].sprite);
+		Assert.NotSame(g.starSprite, g.stars[1].sprite);
+		Run("");
+		Assert.Equal(new[] { true, true, false }, g.stars.Select(s => s.sprite == g.starSprite));
+		Assert.Equal(10300, PlayerPrefs.GetInt("mission1Score"));
+		Assert.Equal(2, PlayerPrefs.GetInt("mission1Stars"));
+		Assert.Equal(100, PlayerPrefs.GetInt("Currency"));
+		Run("Exit");
+		mainMenu menu = Script<mainMenu>("Canvas");
+		Assert.True(Shown("campaignPop"));
+		Assert.Equal(new[] { true, true, false }, menu.campButts[0].stars.Take(3).Select(s => s.sprite == menu.starSprite));
+	}
+
+	[Fact]
+	public void Three_enemy_entries_into_the_home_trench_lose() {
+		Campaign();
+		foreach (string x in new[] { "0", "1", "3" }) Put(2, x + ",3", true);
+		Run("EndTurn");
+		Assert.True(Shown("defeat"));
+		Assert.Contains(Text("defSub"), g.defSubText);
+		player.Frames(10);
+		Assert.NotNull(Script<mainMenu>("Canvas"));
+	}
+
+	[Fact]
+	public void Holding_a_card_describes_it_until_let_go() {
+		Campaign();
+		Run("hold hand0");
+		Assert.Equal("Laser Trooper", Text("PUDTitle"));
+		Assert.Equal("5", Text("PUDValueNumber"));
+		Assert.Equal("1", Text("PUDRangeNumber"));
+		Assert.Equal("2", Text("PUDSpeedNumber"));
+		Assert.Equal("Assault", Text("PUDPowerName"));
+		Assert.StartsWith("When this card destroys", Text("PUDPowerDescrip"));
+		Assert.False(Shown("popUp"));
+	}
+
+	[Fact]
+	public void Escape_or_Exit_leaves_the_match() {
+		Campaign();
+		Run("esc");
+		Assert.NotNull(Script<mainMenu>("Canvas"));
+		Run("Play", "Exit");
+		Assert.NotNull(Script<mainMenu>("Canvas"));
+	}
+
+	// Speed spreads along the row and forward up to an enemy card; range reaches every enemy card ahead, an assault card's only the first.
+	[Fact]
+	public void The_range_shown_stops_where_enemy_cards_block_it() {
+		Campaign();
+		Put(42, "2,4");
+		Put(2, "2,3", true);
+		Put(2, "2,2", true);
+		player.Send(player.Card("2,4"), "Click");
+		Assert.Equal(new[] { false, true, false, true, false }, Enumerable.Range(0, 5).Select(x => Script<boardPosition>(x + ",4").inRange));
+		Assert.False(Script<boardPosition>("2,3").inRange);
+		Assert.True(Script<boardPosition>("2,3").canAttack && Script<boardPosition>("2,2").canAttack);
+		player.Send(player.Card("2,4"), "Unclick");
+		Put(9, "0,3");
+		Put(2, "0,1", true);
+		player.Send(player.Card("0,3"), "Click");
+		Assert.True(Script<boardPosition>("0,2").inRange);
+		Assert.True(Script<boardPosition>("0,1").canAttack);
+		Put(2, "0,2", true);
+		player.Send(player.Card("0,3"), "Unclick");
+		player.Send(player.Card("0,3"), "Click");
+		Assert.True(Script<boardPosition>("0,2").canAttack);
+		Assert.False(Script<boardPosition>("0,1").canAttack);
+	}
 }

@@ -1169,7 +1169,7 @@ public class game : MonoBehaviour {
 
 	IEnumerator Win(){
 		DebugPop("Win");
-		ApplicationModel.campaignMenu = true;
+		ApplicationModel.campaignMenu = campaign;
 		yield return new WaitForSeconds(0f);
 		int roll = UnityEngine.Random.Range(0, subText.Count);
 		vicSub.text = subText[roll];
