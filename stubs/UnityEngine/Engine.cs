@@ -120,7 +120,7 @@ namespace UnityEngine {
 		static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		static HashSet<KeyCode> down = new HashSet<KeyCode>();
 
-		public static Vector3 mousePosition { get; set; }
+		public static Vector3 mousePosition { get; }
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
 		// Host only: the key reads as down in the next frame.
