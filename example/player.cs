@@ -28,12 +28,14 @@ public static class player {
 	public static void Run(string line) {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		int n = words.Length > 1 && int.TryParse(words[^1], out int last) ? last : 0;
+		bool done = true;
 		if (words.Length == 0) { }
 		else if (words[0] == "esc") Input.Press(KeyCode.Escape);
 		else if (words[0] == "drag") Drag(Card(words[1]), Find(words[2]));
 		else if (words[0] == "hold") Hold(Card(words[1]));
-		else if (words.Length > 1 && Find(words[0]) != null) Send(Find(words[0]), words[1], n);
-		else if (!Press(words[0], n)) Console.WriteLine("? nothing to press: " + words[0]);
+		else if (words.Length > 1 && Find(words[0]) != null) done = Send(Find(words[0]), words[1], n);
+		else done = Press(words[0], n);
+		if (!done) Console.WriteLine("? no script here has " + line);
 		Frames(3);
 		Look(true);
 	}

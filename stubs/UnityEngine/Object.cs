@@ -53,7 +53,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					object value = f.GetValue(from);
-					if (value is Object o && o != null && map.TryGetValue(o, out Object copy)) value = copy;
+					if (value is Object o && map.TryGetValue(o, out Object copy)) value = copy;
 					f.SetValue(to, value);
 				}
 			}
