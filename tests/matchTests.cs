@@ -272,6 +272,7 @@ public class matchTests : playing {
 		Assert.Equal("Assault", Text("PUDPowerName"));
 		Assert.StartsWith("When this card destroys", Text("PUDPowerDescrip"));
 		Assert.False(Shown("popUp"));
+		Assert.Empty(g.popUpCard);
 	}
 
 	[Fact]

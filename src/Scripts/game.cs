@@ -1334,7 +1334,7 @@ public class game : MonoBehaviour {
 
 	public void PopUpDescription(int suit, bool special, int range, int speed, int value, GameObject cardArt){
 		
-		GameObject temp = Instantiate(cardArt, popUpCard.position, Quaternion.identity);
+		GameObject temp = popUpCardTemp = Instantiate(cardArt, popUpCard.position, Quaternion.identity);
 
 		temp.transform.SetParent(popUpCard, false);
 		temp.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
