@@ -189,15 +189,22 @@ public class matchTests : playing {
 		Assert.NotNull(player.Card("hand0"));
 	}
 
+	// A Lasers 7 put on the row before the trench in each lane given, then moved in.
+	static void EnterTheEnemyTrench(params int[] lanes) {
+		foreach (int x in lanes) {
+			Put(5, x + ",1");
+			Run("drag " + x + ",1 " + x + ",0");
+		}
+	}
+
 	[Fact]
 	public void Three_entries_into_the_enemy_trench_win_and_the_score_is_saved() {
 		PlayerPrefs.SetInt("XP", 29000);
 		player.Start();
 		Run("Play");
-		foreach (string x in new[] { "0", "1", "3" }) Put(5, x + ",1");
-		Run("drag 0,1 0,0", "drag 1,1 1,0");
+		EnterTheEnemyTrench(0, 1);
 		Assert.False(Shown("scoreScreen"));
-		Run("drag 3,1 3,0");
+		EnterTheEnemyTrench(3);
 		Assert.True(Shown("scoreScreen"));
 		Assert.Contains(Text("vicSub"), g.subText);
 		Assert.Equal("020000", Text("textTotal"));
@@ -219,8 +226,7 @@ public class matchTests : playing {
 		PlayerPrefs.SetInt("XP", 42500);
 		player.Start();
 		Run("Play");
-		foreach (string x in new[] { "0", "1", "3" }) Put(5, x + ",1");
-		Run("drag 0,1 0,0", "drag 1,1 1,0", "drag 3,1 3,0");
+		EnterTheEnemyTrench(0, 1, 3);
 		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 		Assert.Equal(62500, PlayerPrefs.GetInt("XP"));
 		Assert.Equal(0, PlayerPrefs.GetInt("CardPacksOwned"));
