@@ -57,6 +57,7 @@ public class matchTests : playing {
 		Run("closeDiff");
 		Assert.False(Shown("diffPop"));
 		int solid = EnemyDeckValue("Play", 0);
+		Assert.Equal(solid, EnemyDeckValue("PlayDiff", 1));
 		Assert.True(EnemyDeckValue("PlayDiff", 0) < solid);
 		Assert.True(EnemyDeckValue("PlayDiff", 2) > solid);
 	}
