@@ -313,5 +313,6 @@ public class matchTests : playing {
 		player.Send(player.Card("0,3"), "Click");
 		Assert.True(Script<boardPosition>("0,2").canAttack);
 		Assert.False(Script<boardPosition>("0,1").canAttack);
+		Assert.Equal("3", Put(16, "4,4").leftText.text);
 	}
 }

@@ -808,7 +808,7 @@ public class cardBehaviour : MonoBehaviour
         rightText.text = "" + speed;
         valueText.text = "" + value;
         leftText.text = "" + range;
-        if (heal || medic || suit == 1)
+        if (heal || medic || (suit == 1 && special))
         {
             leftText.text = "" + value;
         }
