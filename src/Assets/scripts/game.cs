@@ -390,8 +390,7 @@ public class game : MonoBehaviour {
 
 		int tempDiffEnemy = 0;
 		for (int i = 0; i < missionInfo.enemyDeckOwned.Count; i++){
-		int temp1 = missionInfo.enemyDeckOwned[i];
-		tempDiffEnemy += jb.defaultDeckValue[temp1];
+			tempDiffEnemy += jb.defaultDeckValue[missionInfo.enemyDeckOwned[i]];
 		}
 		Debug.Log("Enemy Deck Value = " + tempDiffEnemy);
 		
